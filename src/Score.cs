@@ -54,6 +54,7 @@ public class Score : MonoBehaviour {
 
 	public void Awake () {
 		CalculateFrequencies();
+		Note.ClearReplay();
 		this.noteHolder = new GameObject();
 		this.noteHolder.transform.parent = this.transform;
 		this.noteHolder.name = "Notes";
