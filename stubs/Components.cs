@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	[Flags]
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None = 0, Above = 2 }
 
 	public class Collider : Component { }
 

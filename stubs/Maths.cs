@@ -6,7 +6,6 @@ namespace UnityEngine
 	public struct Vector2
 	{
 		public float x, y;
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
 	}
 
 	public struct Vector3
@@ -72,8 +71,8 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public float x, y;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; }
 	}
 
 	public static class Mathf

@@ -10,7 +10,7 @@ namespace UnityScript.Lang
 		readonly List<object> items = new List<object>();
 		public int length => items.Count;
 		public void Push(object value) => items.Add(value);
-		public object this[int index] { get => items[index]; set => items[index] = value; }
+		public object this[int index] => items[index];
 	}
 
 	public static class UnityBuiltins
