@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	[Flags]
-	public enum CollisionFlags { None = 0, Above = 2 }
+	public enum CollisionFlags { Above = 2 }
 
 	public class Collider : Component { }
 
