@@ -80,8 +80,8 @@ public class MainMenu : MonoBehaviour
 			}
 			else GUILayout.Space(30);
 		}
-		// Closes the row only if the loop did not just close it; an odd count leaves it open.
-		if (i % 2 != 1) GUILayout.EndHorizontal();
+		// Closes the last row, which the loop always leaves open.
+		GUILayout.EndHorizontal();
 		GUILayout.EndVertical();
 		
 		GUILayout.EndHorizontal();

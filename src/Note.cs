@@ -128,7 +128,7 @@ public class Note : MonoBehaviour
 			
 			Vector3 dif = startPosition - transform.position;
 			if (platformMoving)
-			if (dif.x * platformDir < 0 || dif.y * platformDir < 0)
+			if (dif.x * platformDir * platformVec.x < 0 || dif.y * platformDir * platformVec.y < 0)
 			{
 				platformDir *= -1;
 				if (platformDir == 1 && this.playerContact == null) platformMoving = false;
@@ -321,7 +321,7 @@ public class Note : MonoBehaviour
 		s.pitch = sound.pitch;
 		s.volume = 0.5f;
 		s.Play();
-		UnityEngine.Object.Destroy(replayNote, s.clip.length);
+		UnityEngine.Object.Destroy(replayNote, s.clip.length / s.pitch);
 	}
 	
 	public void Replay()

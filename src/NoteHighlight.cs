@@ -62,10 +62,10 @@ public class NoteHighlight : MonoBehaviour {
 		Color newColour = defaultColour;
 		Color newSpecColour = defaultSpecColour;
 		var targetScale = 1.0f;
-		// Past diff 1.0 the scale is fixed at 1.25 - 0.4375 = 0.8125, the same as the last stepped
+		// Past diff 1.0 the scale is fixed at 1.25 - 0.375 = 0.875, the same as the last stepped
 		// value.
 		if (diff > 1.0f) {
-			targetScale = 1.25f - (1.0f - 0.125f) / 2;
+			targetScale = 1.25f - (1.0f - 0.250f) / 2;
 		} else if (diff >= 0.125f) {
 			// Snaps diff down to eighths so the sphere shrinks in steps: diff 0.6 gives 0.5 and
 			// scale 1.125.

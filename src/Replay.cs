@@ -15,7 +15,7 @@ public class Replay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reaching the finish ends the song once and starts replaying every note in order.
+	/// Reaching the finish ends the song and replays every note in order, from the first each time.
 	/// </summary>
 	public void OnTriggerEnter (object other) {
 		Debug.Log("Triggered!");
@@ -24,6 +24,7 @@ public class Replay : MonoBehaviour {
 			scoreGUI.EndOfSong();
 			lastTime = (float)Note.times[0];
 			nextNoteTime = 0;
+			noteNum = 0;
 		}
 	}
 

@@ -134,7 +134,7 @@ public class Score : MonoBehaviour {
 				noteScript.score = this;
 				noteScript.key = nKey;
 				noteScript.duration = noteLength;
-				noteScript.timePoint = noteTimeint - checkpointX;
+				noteScript.timePoint = noteTimeint;
 				noteScript.index = i;
 				// A note at the same time as the one before joins it as a chord under that parent.
 				if ((prevMainNote != null) && (noteScript.timePoint == prevMainNote.timePoint)) {
@@ -290,9 +290,7 @@ public class Score : MonoBehaviour {
 			var offZ = 2 + Random.value * 15;
 			var offY = Random.value * 3;
 			var pos = new Vector3(Random.value * 2 + num, topHeight + offY, zpos + offZ);
-			// Random.value * (Length - 1) floors below Length - 1, so the last prefab is never
-			// chosen.
-			var sPref = (GameObject)(sceneryPrefabs[(int)(Mathf.Floor(Random.value * (sceneryPrefabs.Length - 1)))]);
+			var sPref = (GameObject)(sceneryPrefabs[Random.Range(0, sceneryPrefabs.Length)]);
 			var sceneryObj = (GameObject)(Object.Instantiate(sPref, pos, sPref.transform.rotation));
 			this.scenery.Push(sceneryObj);
 			sceneryObj.transform.parent = this.sceneryHolder.transform;

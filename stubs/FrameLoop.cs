@@ -63,6 +63,8 @@ namespace UnityEngine
 			Call("LateUpdate");
 			screen = new List<string>();
 			Call("OnGUI");
+			if (GUILayout.open != 0) screen.Add("error: layout groups left open");
+			GUILayout.open = 0;
 			click = null;
 			foreach (var d in doomed.ToArray().Where(d => d.time <= Time.time))
 			{

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: GUI, screen, application, saved preferences, input, time and logging.
-// GUI does no layout: each OnGUI pass records what it draws as lines of text in FrameLoop.screen.
+// GUI does no layout: each OnGUI pass records what it draws as lines of text in FrameLoop.screen, and
+// an error line when it leaves layout groups open, as Unity reports a GUI error.
 using System;
 using System.Collections.Generic;
 
@@ -34,10 +35,11 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
+		internal static int open;
+		public static void BeginHorizontal(params GUILayoutOption[] options) => open++;
+		public static void EndHorizontal() => open--;
+		public static void BeginVertical(params GUILayoutOption[] options) => open++;
+		public static void EndVertical() => open--;
 		public static void Space(float pixels) { }
 		public static GUILayoutOption Width(float width) => new GUILayoutOption();
 		public static GUILayoutOption Height(float height) => new GUILayoutOption();

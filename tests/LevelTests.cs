@@ -39,6 +39,13 @@ public class LevelTests
 		var root = Game.Get<Note>("note3");
 		Assert.Same(root, Game.Get<Note>("note2").HighestNote());
 		Assert.Equal(Mathf.Sqrt(4.5f / 1.8f), root.trampoline, 4);
+
+		// From a checkpoint, times count from the checkpoint note.
+		Game.Score.checkpointNote = 1;
+		Game.Score.ResetScore();
+		Game.Score.Generate();
+		Assert.Equal(0, ((Note)Game.Score.notes[0]).timePoint);
+		Assert.Equal(0.25f, ((Note)Game.Score.notes[1]).timePoint);
 	}
 
 	[Fact]

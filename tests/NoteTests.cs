@@ -42,6 +42,14 @@ public class NoteTests
 		Assert.False(platform.platformMoving);
 		Assert.Equal(41, platform.transform.position.x, 0);
 		Assert.Equal(-3 + 4, Game.Player.transform.position.x, 0);
+
+		// A gap shorter than the next note moves the platform backwards, and it comes back the same way.
+		platform.SetPlatform(new Vector3(-24, 0, 0));
+		Game.Then("touch note10", "wait 1");
+		Assert.Equal(41 - 4, platform.transform.position.x, 0);
+		Game.Then("leave note10", "wait 6");
+		Assert.False(platform.platformMoving);
+		Assert.Equal(41, platform.transform.position.x, 0);
 	}
 
 	[Fact]
@@ -98,5 +106,6 @@ public class NoteTests
 		Assert.Equal(new[] { "sound A4 pitch 0.891 volume 0.5" }, Sounds(Game.Then("wait 0.5")));
 		Assert.Equal(new[] { "sound A4 pitch 1.498 volume 0.5" }, Sounds(Game.Then("wait 1")));
 		Assert.Empty(Sounds(Game.Then("wait 2")));
+		Assert.Equal(new[] { "sound C4 pitch 1 volume 0.5" }, Sounds(Game.Then("touch finish(Clone)", "wait 0.1")));
 	}
 }
