@@ -51,13 +51,13 @@ public class Note : MonoBehaviour
 	public void LoadModel()
 	{
 		GameObject noteObject = null;
-		int l = 0;
+		int lengthClass = 0;
 		
 		// get note length class
-		if (duration == 0.125f || duration == 0.1875f) l = 1; //quavers & dotted quavers
-		else if (duration == 0.25f || duration == 0.375f) l = 2; //crotchets & dotted crotchets
-		else if (duration == 0.5f || duration == 0.75f) l = 3; //minims & dotted minims
-		else if (duration > 0.75f) l = 4; //semibreves and longer
+		if (duration == 0.125f || duration == 0.1875f) lengthClass = 1; //quavers & dotted quavers
+		else if (duration == 0.25f || duration == 0.375f) lengthClass = 2; //crotchets & dotted crotchets
+		else if (duration == 0.5f || duration == 0.75f) lengthClass = 3; //minims & dotted minims
+		else if (duration > 0.75f) lengthClass = 4; //semibreves and longer
 		
 		// A note that is not the highest in its chord gets a chord model; only the top note uses
 		// the single models.
@@ -68,16 +68,16 @@ public class Note : MonoBehaviour
 		{
 			if (isTrap)
 			{
-				prefab = modelSet.trapChordPrefab[l];
+				prefab = modelSet.trapChordPrefab[lengthClass];
 			}
 			else if (highest.trampoline > 0)
 			//if it's a chord, set it to a chord model instead
 			{
-				prefab = modelSet.trampolineChordPrefab[l];
+				prefab = modelSet.trampolineChordPrefab[lengthClass];
 			}
 			else //normal chords
 			{
-				prefab = modelSet.chordPrefab[l];
+				prefab = modelSet.chordPrefab[lengthClass];
 			}
 		}
 		else
@@ -85,19 +85,19 @@ public class Note : MonoBehaviour
 		{
 			if (trampoline > 0) 	// trampoline
 			{
-				prefab = modelSet.trampolinePrefab[l];
+				prefab = modelSet.trampolinePrefab[lengthClass];
 			}
 			else if (platformVec.magnitude > 0) // platform
 			{
-				prefab = modelSet.platformPrefab[l];
+				prefab = modelSet.platformPrefab[lengthClass];
 			}
 			else if (isTrap)
 			{
-				prefab = modelSet.trapPrefab[l];
+				prefab = modelSet.trapPrefab[lengthClass];
 			}
 			else 		// default
 			{
-				 prefab = modelSet.standardPrefab[l];
+				 prefab = modelSet.standardPrefab[lengthClass];
 			}
 		}
 		
@@ -119,14 +119,13 @@ public class Note : MonoBehaviour
 		// Only the chord root moves, and it moves its children too, so the chord stays together.
 		if (parentNote == null && platformVec != Vector3.zero)
 		{
-			Vector3 startPosition;
-			startPosition = default(Vector3);
+			Vector3 target;
 			// platformDir picks the target: start plus platformVec going out, the start point
 			// coming back.
-			if (platformDir > 0) startPosition = this.startPosition + platformVec;
-			else startPosition = this.startPosition;
+			if (platformDir > 0) target = startPosition + platformVec;
+			else target = startPosition;
 			
-			Vector3 dif = startPosition - transform.position;
+			Vector3 dif = target - transform.position;
 			if (platformMoving)
 			if (dif.x * platformDir * platformVec.x < 0 || dif.y * platformDir * platformVec.y < 0)
 			{
@@ -142,8 +141,8 @@ public class Note : MonoBehaviour
 				{
 					for (int i = 0; i < childNotes.length; i += 1)
 					{
-						Note q = childNotes[i] as Note;
-						q.PlatformMove(mov);
+						Note child = childNotes[i] as Note;
+						child.PlatformMove(mov);
 					}
 				}
 			}
@@ -176,8 +175,8 @@ public class Note : MonoBehaviour
 		{
 			for (int i = 0; i < childNotes.length; i += 1)
 			{
-				Note q = childNotes[i] as Note;
-				q.platformMoving = true;
+				Note child = childNotes[i] as Note;
+				child.platformMoving = true;
 			}
 		}
 	}
@@ -197,8 +196,7 @@ public class Note : MonoBehaviour
 	
 	public void OnTriggerEnter(Collider other)
 	{
-		Note tmp = this;
-		PlayerControl p = (object)other.GetComponent(typeof(PlayerControl)) as PlayerControl;
+		PlayerControl p = other.GetComponent(typeof(PlayerControl)) as PlayerControl;
 		if (p != null)
 		{
 			BroadcastMessage("Landed", SendMessageOptions.DontRequireReceiver);
@@ -210,7 +208,7 @@ public class Note : MonoBehaviour
 				if (!played) score.NoteHit(this);
 				// The chord is always played from its root so every note sounds.
 				if (parentNote != null) parentNote.StartCoroutine_Auto(parentNote.TriggerChord());
-				else StartCoroutine_Auto(tmp.TriggerChord());
+				else StartCoroutine_Auto(TriggerChord());
 			}
 			
 			playerContact = p;
@@ -218,7 +216,7 @@ public class Note : MonoBehaviour
 			if (!platformMoving) 
 			{
 				if (parentNote) parentNote.PlatformTriggered();
-				else tmp.PlatformTriggered();
+				else PlatformTriggered();
 			}
 			
 			if (trampoline > 0) p.Trampoline(trampoline); //if trampoline
@@ -228,7 +226,7 @@ public class Note : MonoBehaviour
 				// First landing arms the trap after trapDelay; landing again while it is still
 				// closed fires it again at once.
 				if (trapTimer < 0 && trapResetTimer < 0) trapTimer = Time.time + trapDelay;
-				else if (trapResetTimer > Time.time) tmp.TrapFire();
+				else if (trapResetTimer > Time.time) TrapFire();
 			}
 		}
 	}
@@ -254,8 +252,8 @@ public class Note : MonoBehaviour
 			{
 				for (int i = 0; i < childNotes.length; i += 1)
 				{
-					Note q = childNotes[i] as Note;
-					q.safe = false;
+					Note child = childNotes[i] as Note;
+					child.safe = false;
 				}
 			}
 		}
@@ -271,9 +269,9 @@ public class Note : MonoBehaviour
 		{
 			for (int i = 0; i < childNotes.length; i += 1)
 			{
-				Note q = childNotes[i] as Note;
-				q.isTrap = RuntimeServices.UnboxBoolean(val);
-				q.safe = !RuntimeServices.ToBool(val);
+				Note child = childNotes[i] as Note;
+				child.isTrap = RuntimeServices.UnboxBoolean(val);
+				child.safe = !RuntimeServices.ToBool(val);
 			}
 		}
 		isTrap = RuntimeServices.UnboxBoolean(val);
@@ -299,13 +297,12 @@ public class Note : MonoBehaviour
 	}
 	public void Hit()
 	{
-		Note tmp = this;
 		if (!played) 
 		{
 			played = true;
 			score.notesHit += 1;
 		}
-		tmp.Play(1f);
+		Play(1f);
 		UnityEngine.Object.Instantiate(bling, transform.position, transform.rotation);
 	}
 	
@@ -313,10 +310,9 @@ public class Note : MonoBehaviour
 	{
 		// A temporary source at the camera, so the replay is heard at full volume wherever the
 		// note is; it is removed when the clip ends.
-		GameObject replayNote = new GameObject(string.Empty + ("Replay ") + gameObject.name);
+		GameObject replayNote = new GameObject("Replay " + gameObject.name);
 		replayNote.transform.position = Camera.main.transform.position;
-		AudioSource s;
-		s = replayNote.AddComponent(typeof(AudioSource)) as AudioSource;
+		AudioSource s = replayNote.AddComponent(typeof(AudioSource)) as AudioSource;
 		s.clip = sound.clip;
 		s.pitch = sound.pitch;
 		s.volume = 0.5f;
@@ -326,8 +322,7 @@ public class Note : MonoBehaviour
 	
 	public void Replay()
 	{
-		Note tmp = this;
-		tmp.ReplayNote();
+		ReplayNote();
 	}
 	
 	public void Play(object vol)
@@ -363,9 +358,8 @@ public class Note : MonoBehaviour
 	/// </summary>
 	public void SetParentNote(Note note)
 	{
-		Note tmp = this;
 		if (note.parentNote)
-		tmp.SetParentNote(note.parentNote);
+		SetParentNote(note.parentNote);
 		else
 		{
 			Note highest = note.HighestNote();
@@ -381,14 +375,14 @@ public class Note : MonoBehaviour
 				{
 					for (int i = 0; i < highest.childNotes.length; i += 1)
 					{
-						Note q = childNotes[i] as Note;
-						q.parentNote = this;
+						Note child = childNotes[i] as Note;
+						child.parentNote = this;
 					}
 				}
 				highest.parentNote = this;
 				highest.childNotes = null;
 				parentNote = null;
-				tmp.AddChildNote(highest);
+				AddChildNote(highest);
 			}
 		}
 	}
@@ -410,8 +404,8 @@ public class Note : MonoBehaviour
 			Note highest = this;
 			for (int i = 0; i < childNotes.length; i += 1)
 			{
-				Note q = childNotes[i] as Note;
-				if (q.transform.position.y > highest.transform.position.y) highest = q;
+				Note child = childNotes[i] as Note;
+				if (child.transform.position.y > highest.transform.position.y) highest = child;
 			}
 			return highest;
 		}
@@ -420,10 +414,9 @@ public class Note : MonoBehaviour
 	
 	public void TriggerTrap()
 	{
-		Note tmp = this;
 		trapTimer = -1f;
 		trapResetTimer = Time.time + trapResetDelay;
-		tmp.TrapFire();
+		TrapFire();
 	}
 	
 	public void TrapFire()
