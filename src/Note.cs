@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
@@ -262,7 +261,7 @@ public class Note : MonoBehaviour
 	/// <summary>
 	/// A child first forwards to its root, then sets its own flag too.
 	/// </summary>
-	public void SetTrap(object val)
+	public void SetTrap(bool val)
 	{
 		if (parentNote) parentNote.SetTrap(val);
 		if (childNotes != null)
@@ -270,12 +269,12 @@ public class Note : MonoBehaviour
 			for (int i = 0; i < childNotes.length; i += 1)
 			{
 				Note child = childNotes[i] as Note;
-				child.isTrap = RuntimeServices.UnboxBoolean(val);
-				child.safe = !RuntimeServices.ToBool(val);
+				child.isTrap = val;
+				child.safe = !val;
 			}
 		}
-		isTrap = RuntimeServices.UnboxBoolean(val);
-		safe = !RuntimeServices.ToBool(val);
+		isTrap = val;
+		safe = !val;
 	}
 	
 	public void Record()
@@ -325,9 +324,9 @@ public class Note : MonoBehaviour
 		ReplayNote();
 	}
 	
-	public void Play(object vol)
+	public void Play(float vol)
 	{
-		sound.volume = RuntimeServices.UnboxSingle(vol);
+		sound.volume = vol;
 		sound.Play();
 	}
 	
@@ -437,9 +436,9 @@ public class Note : MonoBehaviour
 		BroadcastMessage("TrapReset", null, SendMessageOptions.DontRequireReceiver);
 	}
 	
-	public void SetFastDescent(object point)
+	public void SetFastDescent(Vector3 point)
 	{
-		GameObject fd = UnityEngine.Object.Instantiate(modelSet.fastDescentPrefab, (Vector3)point, modelSet.fastDescentPrefab.transform.rotation) as GameObject;
+		GameObject fd = UnityEngine.Object.Instantiate(modelSet.fastDescentPrefab, point, modelSet.fastDescentPrefab.transform.rotation) as GameObject;
 		fd.transform.parent = transform.parent;
 	}
 	

@@ -138,8 +138,8 @@ public class PlayerControl : MonoBehaviour {
 		}
 	}
 
-	public void PlatformMove (object mov) {
-		controller.Move((Vector3)mov);
+	public void PlatformMove (Vector3 mov) {
+		controller.Move(mov);
 		platformMoved = true;
 	}
 	public void PlatformWobble (object amount) {

@@ -394,8 +394,8 @@ public class Score : MonoBehaviour {
 		}
 	}
 
-	public void SetTargetSample (Note note, object nKey) {
-		var targetFreq = frequencyLookup[(int)nKey];
+	public void SetTargetSample (Note note, int nKey) {
+		var targetFreq = frequencyLookup[nKey];
 		// Only a key that is out of range or could not be parsed gives 0 here; it returns before
 		// any sample is set.
 		if (targetFreq == 0) {

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's script runtimes: UnityScript.Lang and Boo.Lang.Runtime.
-using System;
+// Stand-in for the Unity engine's script runtime: UnityScript.Lang.
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -17,15 +16,5 @@ namespace UnityScript.Lang
 	{
 		public static int parseInt(string value) => int.Parse(value, CultureInfo.InvariantCulture);
 		public static float parseFloat(string value) => float.Parse(value, CultureInfo.InvariantCulture);
-	}
-}
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static bool UnboxBoolean(object value) => (bool)value;
-		public static bool ToBool(object value) => value is bool b ? b : value != null;
-		public static float UnboxSingle(object value) => Convert.ToSingle(value, CultureInfo.InvariantCulture);
 	}
 }
