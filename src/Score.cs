@@ -94,14 +94,13 @@ public class Score : MonoBehaviour {
 
 		// The score text is colon-separated: field 1 is the format version, field 2 the
 		// comma-separated notes as time|length|key.
-		var data = scoreString.Split(":"[0]);
+		var data = scoreString.Split(':');
 		var scoreVersion = data[1];
 		notes = new UnityScript.Lang.Array();
-		if (((int)UnityScript.Lang.UnityBuiltins.parseInt(scoreVersion) == 1)) {
+		if (UnityScript.Lang.UnityBuiltins.parseInt(scoreVersion) == 1) {
 			var version = data[2];
 			version.Replace(", ", ",");
-			var notesData = data[2].Split(","[0]);
-			var prevNote = new Vector3();
+			var notesData = data[2].Split(',');
 			Note prevMainNote = null;
 			var checkpointX = 0.0f;
 			// Generation starts at checkpointNote, whose time becomes zero so later notes are
@@ -110,15 +109,15 @@ public class Score : MonoBehaviour {
 				if ((limitNotes > 0) && (i >= limitNotes)) {
 					break;
 				}
-				var noteData = notesData[i].Split("|"[0]);
-				var noteTimeint = UnityScript.Lang.UnityBuiltins.parseFloat(noteData[0]);
+				var noteData = notesData[i].Split('|');
+				var noteTime = UnityScript.Lang.UnityBuiltins.parseFloat(noteData[0]);
 				var noteLength = UnityScript.Lang.UnityBuiltins.parseFloat(noteData[1]);
 				var nKey = UnityScript.Lang.UnityBuiltins.parseInt(noteData[2]);
 				if ((i == checkpointNote)) {
-					checkpointX = noteTimeint;
-					noteTimeint = 0;
+					checkpointX = noteTime;
+					noteTime = 0;
 				} else {
-					noteTimeint -= checkpointX;
+					noteTime -= checkpointX;
 				}
 				// Key -1 marks a rest; its time still counts, but no platform is made.
 				if (nKey == -1) {
@@ -126,7 +125,7 @@ public class Score : MonoBehaviour {
 				}
 				// X is time times secondWidth plus a quarter of the note's width; with secondWidth
 				// 16, a note at 2 s lasting 0.5 s sits at xstart + 34.
-				var position = new Vector3(xstart + secondWidth * noteTimeint + (secondWidth * noteLength) / 4, nKey * keyHeight, zpos);
+				var position = new Vector3(xstart + secondWidth * noteTime + (secondWidth * noteLength) / 4, nKey * keyHeight, zpos);
 				var newNote = (GameObject)Object.Instantiate(notePrefab, position, Quaternion.identity);
 				newNote.name = ("note" + i);
 				newNote.transform.parent = this.noteHolder.transform;
@@ -134,7 +133,7 @@ public class Score : MonoBehaviour {
 				noteScript.score = this;
 				noteScript.key = nKey;
 				noteScript.duration = noteLength;
-				noteScript.timePoint = noteTimeint;
+				noteScript.timePoint = noteTime;
 				noteScript.index = i;
 				// A note at the same time as the one before joins it as a chord under that parent.
 				if ((prevMainNote != null) && (noteScript.timePoint == prevMainNote.timePoint)) {
@@ -158,10 +157,8 @@ public class Score : MonoBehaviour {
 	}
 
 	public void AddFinish () {
-		Note lastNote = (Note)(notes[notes.length - 1]);
-		Note finishNote = lastNote.HighestNote();
-		var finishTime = finishNote.timePoint;
-		finishTime += 0.5f;
+		Note finalNote = (Note)(notes[notes.length - 1]);
+		Note finishNote = finalNote.HighestNote();
 		var finishPos = finishNote.transform.position + new Vector3(5, 0, 0);
 		var finished = (GameObject)Object.Instantiate(finishPrefab, finishPos, finishPrefab.transform.rotation);
 		finish = (Replay)(finished.GetComponent(typeof(Replay)));
@@ -169,7 +166,7 @@ public class Score : MonoBehaviour {
 
 	public void AddStart () {
 		Note firstNote = (Note)(notes[0]);
-		var startPos = new Vector3(3 * -1, firstNote.key * keyHeight, this.zpos);
+		var startPos = new Vector3(-3, firstNote.key * keyHeight, this.zpos);
 		start = (GameObject)Object.Instantiate(startPrefab, startPos, startPrefab.transform.rotation);
 	}
 
@@ -180,7 +177,7 @@ public class Score : MonoBehaviour {
 		if ((note == nextNote) || (note.HighestNote() == nextNote)) {
 			var diff = Time.time - nextNoteTime;
 			var diffAbs = Mathf.Abs(diff);
-			GameObject debugNote = null;
+			GameObject popup = null;
 			var scale = (0.5f + note.duration);
 			// A hit within an eighth of a beat is good; with tempo 0.25 the window is 0.5 s either
 			// side.
@@ -188,13 +185,13 @@ public class Score : MonoBehaviour {
 				goodCount++;
 				// More than five good hits in a row earn excellent.
 				if (goodCount > 5) {
-					debugNote = (GameObject)Object.Instantiate(excellentScore, note.transform.position, excellentScore.transform.rotation);
-					debugNote.transform.localScale = new Vector3(scale, scale, scale);
+					popup = (GameObject)Object.Instantiate(excellentScore, note.transform.position, excellentScore.transform.rotation);
+					popup.transform.localScale = new Vector3(scale, scale, scale);
 					points += 500;
 					successMeasure += 4.0f * mult;
 				} else {
-					debugNote = (GameObject)Object.Instantiate(goodScore, note.transform.position, excellentScore.transform.rotation);
-					debugNote.transform.localScale = new Vector3(scale, scale, scale);
+					popup = (GameObject)Object.Instantiate(goodScore, note.transform.position, excellentScore.transform.rotation);
+					popup.transform.localScale = new Vector3(scale, scale, scale);
 					points += 250;
 					successMeasure += 2.0f * mult;
 				}
@@ -236,8 +233,8 @@ public class Score : MonoBehaviour {
 		this.secondNoteTime = Time.time + (secondNote.timePoint - note.timePoint) / tempo;
 		// Shadows spawn once successMeasure passes 55, 50 or 45 by difficulty, times
 		// shadowRateMultiplier.
-		var threshhold = this.shadowRateMultiplier * (60 - (this.difficulty * 5));
-		if ((shadows) && (successMeasure > threshhold)) {
+		var threshold = this.shadowRateMultiplier * (60 - (this.difficulty * 5));
+		if ((shadows) && (successMeasure > threshold)) {
 			var totalLeft = this.notes.length - i;
 			// Near the end of the song the measure only drops by 8 to 14, so shadows keep coming;
 			// otherwise it falls to a quarter.
@@ -262,43 +259,39 @@ public class Score : MonoBehaviour {
 	public void PlayerDied () {
 		// Dying clears all shadows and resets the measure so none appear straight after a respawn.
 		successMeasure = 0.0f;
-		var shadows = this.GetComponentsInChildren(typeof(Shadow));
-		foreach (Component ua in shadows) {
-			Destroy(ua.gameObject);
+		foreach (Component shadow in this.GetComponentsInChildren(typeof(Shadow))) {
+			Destroy(shadow.gameObject);
 		}
 	}
 
 	public void GenerateScenery () {
-		Note lastNote = (Note)(notes[notes.length - 1]);
+		Note finalNote = (Note)(notes[notes.length - 1]);
 		this.scenery = new UnityScript.Lang.Array();
-		var num = 0.0f;
-		Note start;
-		start = (Note)(notes[0]);
-		var topHeight = start.transform.position.y;
-		num = 0;
-		while (num < notes.length) {
-			start = (Note)(notes[((int)(num))]);
-			// Despite its name topHeight holds the lowest note height, so scenery and ground sit
-			// under every platform.
-			if (start.transform.position.y < topHeight) {
-				topHeight = start.transform.position.y;
+		Note note = (Note)(notes[0]);
+		var lowestHeight = note.transform.position.y;
+		var i = 0;
+		while (i < notes.length) {
+			note = (Note)(notes[i]);
+			// Finds the lowest note height, so scenery and ground sit under every platform.
+			if (note.transform.position.y < lowestHeight) {
+				lowestHeight = note.transform.position.y;
 			}
-			num += 1;
+			i += 1;
 		}
-		num = 0.0f;
-		while (num < lastNote.timePoint * secondWidth) {
+		var x = 0.0f;
+		while (x < finalNote.timePoint * secondWidth) {
 			var offZ = 2 + Random.value * 15;
 			var offY = Random.value * 3;
-			var pos = new Vector3(Random.value * 2 + num, topHeight + offY, zpos + offZ);
-			var sPref = (GameObject)(sceneryPrefabs[Random.Range(0, sceneryPrefabs.Length)]);
-			var sceneryObj = (GameObject)(Object.Instantiate(sPref, pos, sPref.transform.rotation));
+			var pos = new Vector3(Random.value * 2 + x, lowestHeight + offY, zpos + offZ);
+			var prefab = sceneryPrefabs[Random.Range(0, sceneryPrefabs.Length)];
+			var sceneryObj = (GameObject)(Object.Instantiate(prefab, pos, prefab.transform.rotation));
 			this.scenery.Push(sceneryObj);
 			sceneryObj.transform.parent = this.sceneryHolder.transform;
 			// Scenery is placed every quarter of a second of song width.
-			num += 0.25f * secondWidth;
+			x += 0.25f * secondWidth;
 		}
 		var groundPos = ground.transform.position;
-		groundPos.y = topHeight - 10;
+		groundPos.y = lowestHeight - 10;
 		ground.transform.position = groundPos;
 	}
 
@@ -311,12 +304,10 @@ public class Score : MonoBehaviour {
 
 	public void FillGaps () {
 		var numSafe = 0;
-		var n1 = (Note)(notes[0]);
-		var prev = n1.HighestNote();
+		var prev = ((Note)(notes[0])).HighestNote();
 		var i = 1;
 		while (i < notes.length) {
-			var n2 = (Note)(notes[i]);
-			var curr = n2.HighestNote();
+			var curr = ((Note)(notes[i])).HighestNote();
 			// Chord members share a top note and are skipped, so only the gaps between chords are
 			// checked.
 			if (curr == prev) {
@@ -332,16 +323,16 @@ public class Score : MonoBehaviour {
 				trampNote = true;
 			} else {
 				// Steep, long drops get a fast descent starting 1 unit below the previous note.
-				if ((posDiff.y / posDiff.x < (3 * -1)) && (posDiff.y < (5 * -1))) {
+				if ((posDiff.y / posDiff.x < -3) && (posDiff.y < -5)) {
 					var fastEnd = prev.transform.position + new Vector3(0, -1, 0);
 					fastEnd.x = curr.transform.position.x;
 					curr.SetFastDescent(fastEnd);
 				}
 			}
-			var num3 = secondWidth / 8;
+			var eighthWidth = secondWidth / 8;
 			// Gaps wider than five eighths of a second either get a stronger trampoline or make
 			// the previous note a moving platform.
-			if (posDiff.x > num3 * 5) {
+			if (posDiff.x > eighthWidth * 5) {
 				if ((trampNote)) {
 					prev.SetTrampoline(Mathf.Sqrt(posDiff.x / 4.0f + posDiff.y / 1.8f));
 				} else {
@@ -387,10 +378,10 @@ public class Score : MonoBehaviour {
 		frequencyLookup[69] = 440;
 		var i = 0;
 		for (i = 70; i <= 107; i++) {
-			frequencyLookup[(int)i] = frequencyLookup[i - 1] * conv;
+			frequencyLookup[i] = frequencyLookup[i - 1] * conv;
 		}
 		for (i = 68; i >= 0; i--) {
-			frequencyLookup[(int)i] = frequencyLookup[i + 1] / conv;
+			frequencyLookup[i] = frequencyLookup[i + 1] / conv;
 		}
 	}
 
@@ -402,25 +393,24 @@ public class Score : MonoBehaviour {
 			return;
 		}
 		var pitch = 1.0f;
-		Sound key = null;
-		var loss = 1.0f;
-		loss = -1 * loss;
+		Sound sample = null;
+		var loss = -1.0f;
 		for (var i = 0; i < baseNotes.Length; i++) {
 			if ((baseNotes[i].frequency != 0)) {
-				var num4 = targetFreq / baseNotes[i].frequency;
-				var num5 = num4;
-				if (num4 < 1) { num5 = 1 / num4; }
+				var ratio = targetFreq / baseNotes[i].frequency;
+				var shift = ratio;
+				if (ratio < 1) { shift = 1 / ratio; }
 				// loss starts at -1 to take the first sample; then the sample with the smallest
 				// pitch ratio, counted either way, wins, so less pitch shifting is needed.
-				if (loss < 0 || num5 < loss) {
-					key = baseNotes[i];
-					pitch = num4;
-					loss = num5;
+				if (loss < 0 || shift < loss) {
+					sample = baseNotes[i];
+					pitch = ratio;
+					loss = shift;
 				}
 			}
 		}
 		AudioSource noteSource = (AudioSource)(note.GetComponent(typeof(AudioSource)));
-		noteSource.clip = key.clip;
+		noteSource.clip = sample.clip;
 		noteSource.pitch = pitch;
 	}
 
