@@ -27,7 +27,7 @@ public class BeeAnim : MonoBehaviour
                 dir[i] = -1 + i % 2 * 2;
                 // Starts each wing 20 units into its swing, so wings begin mid-beat rather than at
                 // rest.
-                wiggle[i] = 20f * (float)(dir[i]);
+                wiggle[i] = 20f * dir[i];
                 maxWiggle[i] = amount;
                 axes[i] = wings[i].transform.position - center.position;
                 axes[i] = Quaternion.AngleAxis(90f, Vector3.up) * (axes[i]);
@@ -45,9 +45,9 @@ public class BeeAnim : MonoBehaviour
                       // the step scales with aggro, so higher aggro swings faster.
                       if (dir[i] * wiggle[i] < maxWiggle[i])
                       {
-                            float a = Time.deltaTime * (float)(dir[i]) * (float)(maxWiggle[i]) * aggro;
-                            wiggle[i] = wiggle[i] + a;
-                            wings[i].transform.RotateAround(center.position, Vector3.right, a * -1);
+                            float step = Time.deltaTime * dir[i] * maxWiggle[i] * aggro;
+                            wiggle[i] = wiggle[i] + step;
+                            wings[i].transform.RotateAround(center.position, Vector3.right, -step);
                       }
                       else dir[i] = dir[i] * -1;
                 }

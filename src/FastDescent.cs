@@ -28,7 +28,7 @@ public class FastDescent : MonoBehaviour
       {
 	// Any collider entering is assumed to carry PlayerControl; another object would give null
 	// here.
-	PlayerControl p = (object)other.GetComponent(typeof(PlayerControl)) as PlayerControl;
+	PlayerControl p = other.GetComponent(typeof(PlayerControl)) as PlayerControl;
 	// trigger script
 	p.FastDescent();
 	

@@ -14,14 +14,11 @@ public class FloatyText : MonoBehaviour
 	
 	public void Update()
 	{
-		float y;
 		// Rises 5 units per second and destroys itself once it passes y = 100.
 		if (transform.position.y < 100)
 		{
-			y = transform.position.y + Time.deltaTime * 5;
-			Vector3 p = default(Vector3);
-			p = transform.position;
-			p.y = y;
+			Vector3 p = transform.position;
+			p.y += Time.deltaTime * 5;
 			transform.position = p;
 		}
 		else UnityEngine.Object.Destroy(gameObject);

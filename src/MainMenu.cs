@@ -24,8 +24,7 @@ public class MainMenu : MonoBehaviour
 		GUILayout.Space(150);
 		
 		GUILayout.BeginHorizontal();
-		int i = 0;
-		for (; i < levels.Length; i += 1)
+		for (int i = 0; i < levels.Length; i += 1)
 		{
 			string level = levels[i];
 			

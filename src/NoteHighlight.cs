@@ -34,9 +34,8 @@ public class NoteHighlight : MonoBehaviour {
 					tempColour.a = 0.0f;
 					sphere.renderer.material.color = tempColour;
 				} else {
-					transform.position = score.secondNote.transform.position + new Vector3(0, 0, 0);
+					transform.position = score.secondNote.transform.position;
 					timeDiff = Time.time - score.secondNoteTime;
-					timeDiff = timeDiff;
 					UpdateColour();
 				}
 			}
@@ -45,16 +44,14 @@ public class NoteHighlight : MonoBehaviour {
 				if (score.nextNote != currentNote) {
 					currentNote = score.nextNote;
 				}
-				transform.position = score.nextNote.transform.position + new Vector3(0, 0, 0);
+				transform.position = score.nextNote.transform.position;
 				timeDiff = Time.time - score.nextNoteTime;
-				timeDiff = timeDiff;
 				UpdateColour();
 			}
 		}
 	}
 
 	public void UpdateColour() {
-		var neg = (timeDiff < 0);
 		var diff = Mathf.Abs(timeDiff);
 		// Seconds are scaled by tempo and doubled, so with tempo 0.25 an offset of 2 seconds gives
 		// diff 1.0.

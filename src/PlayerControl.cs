@@ -70,26 +70,24 @@ public class PlayerControl : MonoBehaviour {
 					boost.emit = true;
 					// Particles are emitted 2 units slower than the player's vertical speed so
 					// they trail behind.
-					var localv = yvel - 2;
-					var tempLocalVelocity = boost.localVelocity;
-					tempLocalVelocity.y = localv;
-					boost.localVelocity = tempLocalVelocity;
+					var velocity = boost.localVelocity;
+					velocity.y = yvel - 2;
+					boost.localVelocity = velocity;
 					alreadyJumped = true;
 					doubleJumped = false;
 				} else {
 					boost.emit = true;
 					boost.minSize = (boost.maxSize = 0.1f);
-					var localn = yvel - 2;
-					var tempLocalVelocity1 = boost.localVelocity;
-					tempLocalVelocity1.y = localn;
-					boost.localVelocity = tempLocalVelocity1;
+					var velocity = boost.localVelocity;
+					velocity.y = yvel - 2;
+					boost.localVelocity = velocity;
 				}
 			} else {
 				boost.emit = false;
 			}
 			if ((!(alreadyJumped)) && (!(controller.isGrounded)) && (!(platformMoved))) {
 				// Gravity is tripled when jump is released, so letting go early shortens the jump.
-				yvel += Time.deltaTime * Physics.gravity.y * (((holdingJump)) ? ((1)) : ((3)));
+				yvel += Time.deltaTime * Physics.gravity.y * (holdingJump ? 1 : 3);
 			}
 			moveDirection.y = yvel;
 			controller.Move(moveDirection * Time.deltaTime);

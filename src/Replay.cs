@@ -4,7 +4,7 @@ using UnityEngine;
 public class Replay : MonoBehaviour {
 	public ScoreMenu scoreGUI;
 	private Score score;
-	private bool trigger = false;
+	private bool replaying = false;
 	private float nextNoteTime = 0;
 	private int noteNum = 0;
 	private float lastTime = 0;
@@ -19,8 +19,8 @@ public class Replay : MonoBehaviour {
 	/// </summary>
 	public void OnTriggerEnter (object other) {
 		Debug.Log("Triggered!");
-		if (!(trigger)) {
-			trigger = true;
+		if (!(replaying)) {
+			replaying = true;
 			scoreGUI.EndOfSong();
 			lastTime = (float)Note.times[0];
 			nextNoteTime = 0;
@@ -29,7 +29,7 @@ public class Replay : MonoBehaviour {
 	}
 
 	public void Update () {
-		if ((trigger) && (Time.time > nextNoteTime)) {
+		if ((replaying) && (Time.time > nextNoteTime)) {
 			var note = (Note)(Note.notes[noteNum]);
 			note.Replay();
 			lastTime = (float)Note.times[noteNum];
@@ -40,15 +40,15 @@ public class Replay : MonoBehaviour {
 				noteNum++;
 			}
 			if (noteNum < Note.times.length) {
-				var playNote = (float)Note.times[noteNum];
-				var waitTime = playNote - lastTime;
+				var noteTime = (float)Note.times[noteNum];
+				var waitTime = noteTime - lastTime;
 				// Song time is converted to seconds at playTempo, so the replay runs at a
 				// different speed from play.
 				waitTime = waitTime * score.tempo;
 				waitTime = waitTime / score.playTempo;
 				nextNoteTime = Time.time + waitTime;
 			} else {
-				trigger = false;
+				replaying = false;
 			}
 		}
 	}

@@ -44,8 +44,8 @@ public class Shadow : MonoBehaviour {
 				distance = 1;
 			}
 			
-			if(distance < -1 * 1){
-				distance = -1 * 1;
+			if(distance < -1){
+				distance = -1;
 			}
 			
 			float moveY = transform.position.y + (moveSpeed * distance * Time.deltaTime/travelTime);
