@@ -5,11 +5,7 @@ using UnityEngine;
 public class HighlightGUI : MonoBehaviour
 {
 	public NoteHighlight highlight;
-	private bool showOffscreen;
-	public HighlightGUI()
-	{
-		showOffscreen = false;
-	}
+	private bool showOffscreen = false;
 	
 	/// <summary>
 	/// Unity calls this only while the object is visible to a camera, clearing the flag set in

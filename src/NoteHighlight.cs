@@ -5,16 +5,12 @@ public class NoteHighlight : MonoBehaviour {
 	public Score score;
 	private float timeDiff;
 	private object currentNote;
-	public bool secondNote;
+	public bool secondNote = false;
 	public GameObject sphere;
 	private Color defaultColour;
 	public Color highlightColour;
 	private Color defaultSpecColour;
 	public Color highlightSpecColour;
-
-	public NoteHighlight () {
-		secondNote = false;
-	}
 
 	public void Start () {
 		defaultColour = sphere.renderer.material.color;
