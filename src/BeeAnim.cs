@@ -45,9 +45,9 @@ public class BeeAnim : MonoBehaviour
                       // the step scales with aggro, so higher aggro swings faster.
                       if (dir[i] * wiggle[i] < maxWiggle[i])
                       {
-                            float step = Time.deltaTime * dir[i] * maxWiggle[i] * aggro;
-                            wiggle[i] = wiggle[i] + step;
-                            wings[i].transform.RotateAround(center.position, Vector3.right, -step);
+                            float a = Time.deltaTime * dir[i] * maxWiggle[i] * aggro;
+                            wiggle[i] = wiggle[i] + a;
+                            wings[i].transform.RotateAround(center.position, Vector3.right, a * -1);
                       }
                       else dir[i] = dir[i] * -1;
                 }

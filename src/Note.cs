@@ -50,13 +50,13 @@ public class Note : MonoBehaviour
 	public void LoadModel()
 	{
 		GameObject noteObject = null;
-		int lengthClass = 0;
+		int l = 0;
 		
 		// get note length class
-		if (duration == 0.125f || duration == 0.1875f) lengthClass = 1; //quavers & dotted quavers
-		else if (duration == 0.25f || duration == 0.375f) lengthClass = 2; //crotchets & dotted crotchets
-		else if (duration == 0.5f || duration == 0.75f) lengthClass = 3; //minims & dotted minims
-		else if (duration > 0.75f) lengthClass = 4; //semibreves and longer
+		if (duration == 0.125f || duration == 0.1875f) l = 1; //quavers & dotted quavers
+		else if (duration == 0.25f || duration == 0.375f) l = 2; //crotchets & dotted crotchets
+		else if (duration == 0.5f || duration == 0.75f) l = 3; //minims & dotted minims
+		else if (duration > 0.75f) l = 4; //semibreves and longer
 		
 		// A note that is not the highest in its chord gets a chord model; only the top note uses
 		// the single models.
@@ -67,16 +67,16 @@ public class Note : MonoBehaviour
 		{
 			if (isTrap)
 			{
-				prefab = modelSet.trapChordPrefab[lengthClass];
+				prefab = modelSet.trapChordPrefab[l];
 			}
 			else if (highest.trampoline > 0)
 			//if it's a chord, set it to a chord model instead
 			{
-				prefab = modelSet.trampolineChordPrefab[lengthClass];
+				prefab = modelSet.trampolineChordPrefab[l];
 			}
 			else //normal chords
 			{
-				prefab = modelSet.chordPrefab[lengthClass];
+				prefab = modelSet.chordPrefab[l];
 			}
 		}
 		else
@@ -84,19 +84,19 @@ public class Note : MonoBehaviour
 		{
 			if (trampoline > 0) 	// trampoline
 			{
-				prefab = modelSet.trampolinePrefab[lengthClass];
+				prefab = modelSet.trampolinePrefab[l];
 			}
 			else if (platformVec.magnitude > 0) // platform
 			{
-				prefab = modelSet.platformPrefab[lengthClass];
+				prefab = modelSet.platformPrefab[l];
 			}
 			else if (isTrap)
 			{
-				prefab = modelSet.trapPrefab[lengthClass];
+				prefab = modelSet.trapPrefab[l];
 			}
 			else 		// default
 			{
-				 prefab = modelSet.standardPrefab[lengthClass];
+				 prefab = modelSet.standardPrefab[l];
 			}
 		}
 		
@@ -140,8 +140,8 @@ public class Note : MonoBehaviour
 				{
 					for (int i = 0; i < childNotes.length; i += 1)
 					{
-						Note child = childNotes[i] as Note;
-						child.PlatformMove(mov);
+						Note q = childNotes[i] as Note;
+						q.PlatformMove(mov);
 					}
 				}
 			}
@@ -174,8 +174,8 @@ public class Note : MonoBehaviour
 		{
 			for (int i = 0; i < childNotes.length; i += 1)
 			{
-				Note child = childNotes[i] as Note;
-				child.platformMoving = true;
+				Note q = childNotes[i] as Note;
+				q.platformMoving = true;
 			}
 		}
 	}
@@ -251,8 +251,8 @@ public class Note : MonoBehaviour
 			{
 				for (int i = 0; i < childNotes.length; i += 1)
 				{
-					Note child = childNotes[i] as Note;
-					child.safe = false;
+					Note q = childNotes[i] as Note;
+					q.safe = false;
 				}
 			}
 		}
@@ -268,9 +268,9 @@ public class Note : MonoBehaviour
 		{
 			for (int i = 0; i < childNotes.length; i += 1)
 			{
-				Note child = childNotes[i] as Note;
-				child.isTrap = val;
-				child.safe = !val;
+				Note q = childNotes[i] as Note;
+				q.isTrap = val;
+				q.safe = !val;
 			}
 		}
 		isTrap = val;
@@ -374,8 +374,8 @@ public class Note : MonoBehaviour
 				{
 					for (int i = 0; i < highest.childNotes.length; i += 1)
 					{
-						Note child = childNotes[i] as Note;
-						child.parentNote = this;
+						Note q = childNotes[i] as Note;
+						q.parentNote = this;
 					}
 				}
 				highest.parentNote = this;
@@ -403,8 +403,8 @@ public class Note : MonoBehaviour
 			Note highest = this;
 			for (int i = 0; i < childNotes.length; i += 1)
 			{
-				Note child = childNotes[i] as Note;
-				if (child.transform.position.y > highest.transform.position.y) highest = child;
+				Note q = childNotes[i] as Note;
+				if (q.transform.position.y > highest.transform.position.y) highest = q;
 			}
 			return highest;
 		}

@@ -4,7 +4,7 @@ using UnityEngine;
 public class Replay : MonoBehaviour {
 	public ScoreMenu scoreGUI;
 	private Score score;
-	private bool replaying = false;
+	private bool trigger = false;
 	private float nextNoteTime = 0;
 	private int noteNum = 0;
 	private float lastTime = 0;
@@ -19,8 +19,8 @@ public class Replay : MonoBehaviour {
 	/// </summary>
 	public void OnTriggerEnter (object other) {
 		Debug.Log("Triggered!");
-		if (!(replaying)) {
-			replaying = true;
+		if (!(trigger)) {
+			trigger = true;
 			scoreGUI.EndOfSong();
 			lastTime = (float)Note.times[0];
 			nextNoteTime = 0;
@@ -29,7 +29,7 @@ public class Replay : MonoBehaviour {
 	}
 
 	public void Update () {
-		if ((replaying) && (Time.time > nextNoteTime)) {
+		if ((trigger) && (Time.time > nextNoteTime)) {
 			var note = (Note)(Note.notes[noteNum]);
 			note.Replay();
 			lastTime = (float)Note.times[noteNum];
@@ -48,7 +48,7 @@ public class Replay : MonoBehaviour {
 				waitTime = waitTime / score.playTempo;
 				nextNoteTime = Time.time + waitTime;
 			} else {
-				replaying = false;
+				trigger = false;
 			}
 		}
 	}
